@@ -76,7 +76,6 @@ public class BallShop : MonoBehaviour
         swipeControls = FindObjectOfType<Swipe>();
         ballfollowCam = FindObjectOfType<FollowCam>();
         gameManager = FindObjectOfType<GameManager>();
-        character = FindObjectOfType<CharController>();
         lastBall = PlayerPrefs.GetInt("LastBall");
         if(lastBall == 0)
         {
@@ -89,6 +88,7 @@ public class BallShop : MonoBehaviour
         }
         // Only the chosen ball stays active; every other child is hidden outside the shop.
         allBallsParent.transform.GetChild(currentBall - 1).gameObject.SetActive(true);
+        character = FindObjectOfType<CharController>();
         AllComponentsToBall();
         desiredPosition.x = PlayerPrefs.GetFloat("desiredPositionX");
         nextPoint.x = PlayerPrefs.GetFloat("nextPointX");
