@@ -86,7 +86,7 @@ public class GameTests
     }
 
     [Fact]
-    public void ChosenBall_ComesBackAtSceneLoad()
+    public void ChosenBall_ComesBackAtSceneLoad_AndAnotherPlaysOnItsOwnRay()
     {
         PlayerPrefs.SetInt("3", 1);
         Do("call GameManager.ShopEnter");
@@ -100,6 +100,9 @@ public class GameTests
         Assert.Equal(-151.2f, balls.position.x, 3);
         Assert.Equal(-2000f, GameObject.Find("ItemHolder").transform.localPosition.x);
         Assert.NotNull(GameObject.Find("Snow"));
+        Do("call GameManager.ShopEnter", "call BallShop.LeftArrowButton", "frames 61", "call BallShop.LeftArrowButton", "frames 61",
+            "call BallShop.BackMenuBtn", "call GameManager.StartGame", "frames 3");
+        Assert.False(Find<GameManager>().character.isDead);
     }
 
     [Fact]
