@@ -51,7 +51,7 @@ public static class Program
                 Call(w[1].Split('.'), w.Length > 2 ? w[2] : null);
                 break;
             case "key":
-                Input.nextKey = Enum.Parse<KeyCode>(w[1]);
+                Input.nextKey = Enum.Parse<KeyCode>(w[1], true);
                 Frames(1);
                 break;
             case "drag":

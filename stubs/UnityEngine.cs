@@ -478,16 +478,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Only passed to ReadPixels, which has no screen to read.</summary>
     public struct Rect
     {
-        public float x, y, width, height;
-
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
     }
 
