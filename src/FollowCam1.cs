@@ -1,5 +1,6 @@
 /// <summary>
-/// The light's follower: the same as the camera's, under its own type so each is found apart.
+/// The light's follower, the same as the camera's. A FollowCam lookup matches it too, so the
+/// scene holds the camera first.
 /// </summary>
 public class FollowCam1 : FollowCam
 {
