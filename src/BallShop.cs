@@ -160,12 +160,12 @@ public class BallShop : MonoBehaviour
     private void Update()
     {
         // SwipeRight (finger moving right) reveals the ball to the left, so it maps to
-        // CheckForSwipeLeft, and the reverse for SwipeLeft.
-        if (swipeControls.SwipeRight && allowSwipe)
+        // CheckForSwipeLeft, and the reverse for SwipeLeft. Swipes count only in the shop.
+        if (swipeControls.SwipeRight && allowSwipe && inShop)
         {
             CheckForSwipeLeft();
         }
-        if (swipeControls.SwipeLeft && allowSwipe)
+        if (swipeControls.SwipeLeft && allowSwipe && inShop)
         {
             CheckForSwipeRight();
         }

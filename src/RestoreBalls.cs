@@ -6,8 +6,8 @@ public class RestoreBalls : MonoBehaviour
 
     public GameObject UnlockedText;
 
-    private Color red = new Color(255, 0, 0);
-    private Color green = new Color(0, 255, 76);
+    private Color red = new Color(1, 0, 0);
+    private Color green = new Color(0, 1, 76 / 255f);
 
     public void CheckCode(string code)
     {

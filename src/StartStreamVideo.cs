@@ -1,14 +1,20 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 
 public class StartStreamVideo : MonoBehaviour
 {
+    private IEnumerator playVideo;
+
     public void StartPlayVideo()
     {
-        // This StopCoroutine is given a new enumerator, so it does not stop a run that is already
-        // playing.
-        StopCoroutine(FindObjectOfType<StreamVideo>().PlayVideo());
-        StartCoroutine(FindObjectOfType<StreamVideo>().PlayVideo());
+        // A run that is still starting is stopped before the next one starts.
+        if (playVideo != null)
+        {
+            StopCoroutine(playVideo);
+        }
+        playVideo = FindObjectOfType<StreamVideo>().PlayVideo();
+        StartCoroutine(playVideo);
     }
 }

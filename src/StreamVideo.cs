@@ -10,8 +10,7 @@ public class StreamVideo : MonoBehaviour
     public VideoPlayer videoPlayer;
 
     /// <summary>
-    /// The loop waits at most one second and then breaks, so playback can start before preparation
-    /// has finished.
+    /// Waits, a second at a time, until preparation has finished, then plays into the raw image.
     /// </summary>
     public IEnumerator PlayVideo()
     {
@@ -21,7 +20,6 @@ public class StreamVideo : MonoBehaviour
         while (!videoPlayer.isPrepared)
         {
             yield return waitForSeconds;
-            break;
         }
         rawImage.texture = videoPlayer.texture;
         videoPlayer.Play();

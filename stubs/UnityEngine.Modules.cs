@@ -41,17 +41,23 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Video
 {
-    /// <summary>Prepared at once; its picture is a blank texture.</summary>
+    /// <summary>
+    /// Prepared prepareSeconds after Prepare, at once unless a test slows the stream; its picture is
+    /// a blank texture.
+    /// </summary>
     public class VideoPlayer : Behaviour
     {
-        public bool isPrepared;
+        public float prepareSeconds;
         public bool isPlaying;
-        public Texture texture;
+        private float preparedAt = float.MaxValue;
+        private readonly Texture frame = new Texture { name = "blank video frame" };
+
+        public bool isPrepared => Time.time >= preparedAt;
+        public Texture texture => isPrepared ? frame : null;
 
         public void Prepare()
         {
-            texture = new Texture { name = "blank video frame" };
-            isPrepared = true;
+            preparedAt = Time.time + prepareSeconds;
         }
 
         public void Play()

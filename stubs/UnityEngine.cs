@@ -52,6 +52,7 @@ namespace UnityEngine
         {
             frame++;
             Time.deltaTime = dt * Time.timeScale;
+            Time.time += Time.deltaTime;
             Input.NewFrame();
             MonoBehaviour[] all = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
             foreach (MonoBehaviour b in all.Where(b => !b.started))
@@ -504,6 +505,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
+        public static float time;
         public static float timeScale = 1f;
     }
 

@@ -108,7 +108,10 @@ public class GameTests
     [Fact]
     public void Shop_SwipeMovesOneBall_AndLocksMovesForASecond()
     {
-        Do("call GameManager.ShopEnter", "drag 300 300 100 300");
+        Do("drag 300 300 100 300", "frames 60", "call GameManager.ShopEnter");
+        Assert.Equal(1, shop.currentBall);
+        Assert.Equal(0f, shop.itemholder.transform.localPosition.x);
+        Do("drag 300 300 100 300");
         Assert.Equal(2, shop.currentBall);
         Assert.False(shop.ArrowLeft.GetComponent<Button>().interactable);
         Do("drag 300 300 100 300");
@@ -370,6 +373,14 @@ public class GameTests
         StreamVideo video = Find<StreamVideo>();
         Assert.True(video.videoPlayer.isPlaying);
         Assert.NotNull(video.rawImage.texture);
+        Assert.Same(video.videoPlayer.texture, video.rawImage.texture);
+        video.rawImage.texture = null;
+        video.videoPlayer.isPlaying = false;
+        video.videoPlayer.prepareSeconds = 2.5f;
+        Do("call StartStreamVideo.StartPlayVideo", "frames 90");
+        Assert.False(video.videoPlayer.isPlaying);
+        Do("frames 120");
+        Assert.True(video.videoPlayer.isPlaying);
         Assert.Same(video.videoPlayer.texture, video.rawImage.texture);
     }
 
