@@ -19,9 +19,9 @@ public class PauseScreen : MonoBehaviour
         }
     }
 
-    private void OnApplicationFocus(bool pauseStatus)
+    private void OnApplicationFocus(bool hasFocus)
     {
-        if(pauseStatus)
+        if(hasFocus)
         {
             return;
         }
