@@ -165,12 +165,12 @@ public class Road : MonoBehaviour
 
     public IEnumerator InstantiateBiggerWay()
     {
-        InstantiateItems ii = FindObjectOfType<InstantiateItems>();
+        InstantiateItems items = FindObjectOfType<InstantiateItems>();
         
 
         foreach (GameObject road in roads.ToArray())
         {
-            if(road != null && ii.currCountdownValue > 0)
+            if(road != null && items.currCountdownValue > 0)
             {
                 SpawnRoad(-offset, offset, road);
                 SpawnRoad(offset, -offset, road);
@@ -186,10 +186,10 @@ public class Road : MonoBehaviour
     private void SpawnRoad(float offset1, float offset2, GameObject road)
     {
         Vector3 spawnPos = new Vector3(road.transform.localPosition.x + offset1, road.transform.localPosition.y, road.transform.localPosition.z + offset2);
-        Vector3 belowck = new Vector3(spawnPos.x, -50, spawnPos.z);
-        Vector3 aboveck = new Vector3(spawnPos.x, 50, spawnPos.z);
+        Vector3 belowCheck = new Vector3(spawnPos.x, -50, spawnPos.z);
+        Vector3 aboveCheck = new Vector3(spawnPos.x, 50, spawnPos.z);
 
-        if (!Physics.CheckCapsule(aboveck, belowck, 0.2f, whatIsRoad))
+        if (!Physics.CheckCapsule(aboveCheck, belowCheck, 0.2f, whatIsRoad))
         {
             if(FindObjectOfType<InstantiateItems>().currentEffect != null)
             {
