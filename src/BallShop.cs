@@ -300,14 +300,14 @@ public class BallShop : MonoBehaviour
             allowSwipeLeft = false;
         }
 
-        int lastBall = ballList.Count;
+        int ballCount = ballList.Count;
 
-        if (currentBall != lastBall)
+        if (currentBall != ballCount)
         {
             ArrowRight.SetActive(true);
             allowSwipeRight = true;
         }
-        if (currentBall == lastBall)
+        if (currentBall == ballCount)
         {
             ArrowRight.SetActive(false);
             allowSwipeRight = false;
