@@ -173,13 +173,11 @@ public class SettingsManager : MonoBehaviour
     {
         if (PlayGamesPlatform.Instance.IsAuthenticated())
         {
-            googlePlayLoginBtn.GetComponent<Image>();
             googlePlayLoginBtn.image.color = connectedColor;
             googlePlayConnectedText.text = "connected";
         }
         else
         {
-            googlePlayLoginBtn.GetComponent<Image>();
             googlePlayLoginBtn.image.color = disconnectedColor;
             googlePlayConnectedText.text = "disconnected";
         }
