@@ -11,11 +11,11 @@ namespace BellaLio.Jni
 
             try
             {
-                using (AndroidJavaClass testClass = new AndroidJavaClass(androidJavaClass))
+                using (AndroidJavaClass javaClass = new AndroidJavaClass(androidJavaClass))
                 {
-                    if (testClass != null)
+                    if (javaClass != null)
                     {
-                        T val = testClass.CallStatic<T>(methodName, args);
+                        T val = javaClass.CallStatic<T>(methodName, args);
                         
                         Debug.Log("--------------------------------------------------------------------");
                         Debug.Log(val + ": Wear Message");
